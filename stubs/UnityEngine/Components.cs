@@ -103,9 +103,10 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             RaycastHit2D hit = new RaycastHit2D();
+            direction = direction.normalized;
             foreach (Collider2D collider in Engine.Active<Collider2D>())
             {
-                float entry = collider.Entry(origin, direction.normalized);
+                float entry = collider.Entry(origin, direction);
                 if ((layerMask & 1 << collider.gameObject.layer) != 0 && entry >= 0 && entry <= distance && (hit.collider == null || entry < hit.distance))
                 {
                     hit.collider = collider;
