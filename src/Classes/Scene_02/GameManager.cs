@@ -71,7 +71,7 @@ public class GameManager : MonoBehaviour
     {
         IgnorePlayerInput();
 
-        int randomCharacter;
+        int randomIndex;
         for (int index = 0; index < obstacleToPos.Length; index++)
         {
             obstacleToPos[index] = false;
@@ -82,31 +82,31 @@ public class GameManager : MonoBehaviour
             interactableToObstacle[index] = false;
         }
 
-        randomCharacter = 0;
+        randomIndex = 0;
 
         for (int index = 0; index < obstacles.Length; index++)
         {
-            while (obstacleToPos[randomCharacter])
+            while (obstacleToPos[randomIndex])
             {
-                randomCharacter = Random.Range(0, Pos.Length);
+                randomIndex = Random.Range(0, Pos.Length);
             }
 
-            obstacleToPos[randomCharacter] = true;
-            obstacles[index].position = Pos[randomCharacter].position;
+            obstacleToPos[randomIndex] = true;
+            obstacles[index].position = Pos[randomIndex].position;
             obstacles[index].GetComponent<Obstacles>().SetAnimPositions();
         }
 
         for (int index = 0; index < npcs.Length; index++)
         {
-            randomCharacter = Random.Range(0, obstacles.Length);
+            randomIndex = Random.Range(0, obstacles.Length);
 
-            while (interactableToObstacle[randomCharacter])
+            while (interactableToObstacle[randomIndex])
             {
-                randomCharacter = Random.Range(0, obstacles.Length);
+                randomIndex = Random.Range(0, obstacles.Length);
             }
 
-            interactableToObstacle[randomCharacter] = true;
-            npcs[index].position = obstacles[randomCharacter].position + new Vector3(0, 0.05f, 0);
+            interactableToObstacle[randomIndex] = true;
+            npcs[index].position = obstacles[randomIndex].position + new Vector3(0, 0.05f, 0);
         }        
 
         StopAllCoroutines();
