@@ -44,9 +44,9 @@ public class UIHandler : MonoBehaviour
         message2.GetComponent<Text>().text = message;
     }
 
-    public void ShowMessage(int sec)
+    public void ShowMessage(int step)
     {
-        switch (sec)
+        switch (step)
         {
             case 1:
                 message.SetActive(true);
